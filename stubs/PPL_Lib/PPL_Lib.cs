@@ -77,7 +77,7 @@ namespace PPL_Lib
 
         public string DescriptionString
         {
-            get { return GetValueAndConvertToString("Description"); }
+            get { return DisplayedName(DISPLAY_NAME_MODE.USER); }
         }
 
         public void ToMigradoc(Paragraph pParagraph)
