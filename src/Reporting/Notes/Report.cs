@@ -109,7 +109,6 @@ namespace OCalcProReporting
 
         public override void AddPole(PPLPole pPole, string pPoleName)
         {
-            Document lDocument = cDocument;
             PPLElementCollection lElements = pPole.GetElementList();
             foreach (PPLElement lElement in lElements)
             {
@@ -118,12 +117,12 @@ namespace OCalcProReporting
                     if (SubtypeIndex == 0 || (SubtypeIndex == 1 && IsSummaryNote(lElement as PPLNotes)))
                     {
                         //Section divider
-                        Paragraph lActiveParagraph = lDocument.LastSection.AddParagraph("\n");
+                        Paragraph lActiveParagraph = cDocument.LastSection.AddParagraph("\n");
                         lActiveParagraph.Format.Borders.Top.Color = Colors.Blue;
                         lActiveParagraph.Format.Borders.Top.Width = new Unit(0.025, UnitType.Inch);
                         lActiveParagraph.Format.Alignment = ParagraphAlignment.Center;
 
-                        lActiveParagraph = lDocument.LastSection.AddParagraph();
+                        lActiveParagraph = cDocument.LastSection.AddParagraph();
 
                         StringBuilder lStrBld = new StringBuilder();
 
@@ -139,12 +138,12 @@ namespace OCalcProReporting
 
                         lActiveParagraph.AddText(lStrBld.ToString());
 
-                        lActiveParagraph = lDocument.LastSection.AddParagraph();
+                        lActiveParagraph = cDocument.LastSection.AddParagraph();
 
                         (lElement as PPLNotes).ToMigradoc(lActiveParagraph);
 
                         //Delimiter paragraph
-                        lActiveParagraph = lDocument.LastSection.AddParagraph("\n");
+                        lActiveParagraph = cDocument.LastSection.AddParagraph("\n");
                     }
                 }
             }
